@@ -1,5 +1,5 @@
 using UnityEngine;
-using OuyaSDK;
+using static OuyaSDK;
 using System.Collections.Generic;
 
 
