@@ -1,0 +1,4 @@
+// Stand-in for NGUI's UISprite: a widget with nothing to draw.
+public class UISprite : UIWidget
+{
+}

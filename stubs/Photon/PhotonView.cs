@@ -1,0 +1,50 @@
+// Stand-in for Photon PUN's PhotonView: RPCs run in-process or go to PhotonNetwork.Outbox.
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>Names an object on the network; RPC calls its [RPC] methods here and/or on the other side.</summary>
+public class PhotonView : MonoBehaviour
+{
+    public int viewID;
+    public int instantiationId;
+    public int prefix = -1;
+
+    /// <summary>Every view in this process belongs to this peer.</summary>
+    public bool isMine { get { return true; } }
+
+    public bool isSceneView { get { return viewID < 1000; } }
+
+    public static PhotonView Get(Component component)
+    {
+        return component.GetComponent<PhotonView>();
+    }
+
+    public static PhotonView Get(GameObject gameObject)
+    {
+        return gameObject.GetComponent<PhotonView>();
+    }
+
+    public void RPC(string methodName, PhotonTargets target, params object[] parameters)
+    {
+        // Every RPC reaches the other side; All and AllBuffered also run here at once.
+        PhotonNetwork.Outbox.Add(new PhotonNetwork.SentRpc { Method = methodName, Target = target, Args = parameters });
+        if (target != PhotonTargets.Others && !Run(methodName, parameters))
+        {
+            Debug.LogError("PhotonView with ID " + viewID + " has no method \"" + methodName + "\" marked with the [RPC] attribute");
+        }
+    }
+
+    /// <summary>Invokes the [RPC] method of that name on each component of this object that has one; false if none has.</summary>
+    internal bool Run(string methodName, object[] parameters)
+    {
+        bool found = false;
+        foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
+        {
+            MethodInfo m = mb.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (m == null || !m.IsDefined(typeof(RPCAttribute), true)) continue;
+            found = true;
+            m.Invoke(mb, parameters);
+        }
+        return found;
+    }
+}
