@@ -434,7 +434,7 @@ public class GameBoard : MonoBehaviour
 
     public static void CloseMultiplayerRoom()
     {
-        
+        GameBoard.Multiplayer.Disconnect();
     }
 
     public static void StartJoinMultiplayerGame()
@@ -1358,6 +1358,7 @@ public class GameBoard : MonoBehaviour
 		GameEnded = false;
         GameStarted = true;
 		CanDropNetworkPiece = true;
+        GameObservers.NewGame();
 
         PlayerSlotType playerTurn = PlayerSlotType.Player1;
         PlayerSlot playerSlot = GetPlayer(playerTurn);

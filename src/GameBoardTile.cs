@@ -158,11 +158,8 @@ public class GameBoardTile : MonoBehaviour, IGameObserver
 	{
 		if (!GamePiece) return;
 
-		GamePieceType type = GamePiece.GetNextType(GamePiece.Type);
-		if (type == GamePieceType.None) return;
-
+		GamePiece piece = GamePieceLibrary.GetPreviousPiece(GamePiece.Type);
 		GamePiece.RetireToCache();
-		GamePiece piece = GamePieceLibrary.GetGamePiece(type);
 		piece.Initialize(this, 0, new GamePiece[] { });
 		GamePiece = piece;
 	}
@@ -198,26 +195,19 @@ public class GameBoardTile : MonoBehaviour, IGameObserver
 			mergePieces.Add(t.GamePiece);
 		});
 
-		// Fewer than two connected pieces means no merge. The placed piece plus two matches makes
-		// the minimum group of three.
-		if (mergePieces.Count < 2)
+		// Fewer than two connected pieces, or a top-tier piece, means no merge. The placed piece plus
+		// two matches makes the minimum group of three.
+		if (mergePieces.Count < 2 || nextType == GamePieceType.None)
 			mergePieces.Clear();
 		
 		// On a merge the piece is not placed. The call repeats on this same, still open tile with
 		// the next tier, so a merge can cascade upward until the top tier or too few matches.
 		if (nextType != GamePieceType.None && mergePieces.Count > 0)
 		{
-			// Points from merged pieces are added up only once earlier merged pieces are passed
-			// down. Each level passes its full list on, so the final piece receives every piece
-			// merged in the cascade.
+			// Each level passes its full list on, so the final piece receives every piece merged in
+			// the cascade; their points are added up once, where that piece is placed.
 			if (mergePiecesFromRecursion != null)
-			{
 				mergePieces.AddRange(mergePiecesFromRecursion);
-				foreach (GamePiece mergePiece in mergePieces)
-				{
-					mergePoints += mergePiece.MergePoints;
-				}
-			}
 
 			SetGamePiece(nextType, mergePieces, mergePoints);
 		}
