@@ -21,6 +21,7 @@ public class NGUIButtonSound : MonoBehaviour
     {
         if (base.enabled && !string.IsNullOrEmpty(this.OnClickClipName))
         {
+            ProAudio.PlaySoundClip(this.OnClickClipName, transform.position);
         }
     }
 
@@ -30,10 +31,12 @@ public class NGUIButtonSound : MonoBehaviour
         {
             if (isOver && !string.IsNullOrEmpty(this.OnMouseOverClipName))
             {
+                ProAudio.PlaySoundClip(this.OnMouseOverClipName, transform.position);
                 return;
             }
             if (!isOver && !string.IsNullOrEmpty(this.OnMouseOutClipName))
             {
+                ProAudio.PlaySoundClip(this.OnMouseOutClipName, transform.position);
             }
         }
     }
@@ -44,10 +47,12 @@ public class NGUIButtonSound : MonoBehaviour
         {
             if (isPressed && !string.IsNullOrEmpty(this.OnPressClipName))
             {
+                ProAudio.PlaySoundClip(this.OnPressClipName, transform.position);
                 return;
             }
             if (!isPressed && !string.IsNullOrEmpty(this.OnReleaseClipName))
             {
+                ProAudio.PlaySoundClip(this.OnReleaseClipName, transform.position);
             }
         }
     }

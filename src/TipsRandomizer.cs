@@ -52,9 +52,10 @@ public class TipsRandomizer : MonoBehaviour {
 	public void ShowTip(string key) {
 		Debug.Log("Showing " + key);
 		Debug.Log(string.Format("CanShowTips: {0}, tips.ContainsKey: {1}, !GameBoard.Instance.GameEnded: {2}", CanShowTips, tips.ContainsKey(key), !GameBoard.Instance.GameEnded));
-		if(this.CanShowTips && tips.ContainsKey(key) && !GameBoard.Instance.GameEnded) {
+		if(tips.ContainsKey(key) && !GameBoard.Instance.GameEnded) {
 			 // Each keyed tip is shown at most once per save. The flag "yes" is stored before the
-			 // tip is displayed.
+			 // tip is displayed. CanShowTips gates only the rotating tips: the heal tip comes in the
+			 // shop, after the placed queue turned them off.
 			 string tipVal = PlayerData.GetString("ShownTip_" + key, string.Empty);
 			Debug.Log("TipVal: " + tipVal);
 			if(tipVal != "yes") {

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// A tile's look: lit while the cursor is on it, bright on the side whose turn it is.
+/// </summary>
+public class GameBoardTileFX : MonoBehaviour
+{
+    public enum GameBoardTileFXState { Active, Inactive }
+
+    public GameObject Highlight;
+    public Color ActiveColor = Color.white;
+    public Color InactiveColor = Color.gray;
+
+    public bool Highlighted { get; private set; }
+    public GameBoardTileFXState State { get; private set; }
+
+    public void SetHighlighted(bool highlighted)
+    {
+        Highlighted = highlighted;
+        Highlight.SetActive(highlighted);
+    }
+
+    public void SetState(GameBoardTileFXState state)
+    {
+        State = state;
+        renderer.material.color = state == GameBoardTileFXState.Active ? ActiveColor : InactiveColor;
+    }
+}
