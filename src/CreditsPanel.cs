@@ -137,6 +137,10 @@ public class CreditsPanel : MonoBehaviour, IControllableObject
 		}
 	}
 
+	public void OnBack() {
+		InputManager.SetActiveListener(InputPanelLibrary.MainMenu);
+	}
+
 	public void OnButtonUp(string inputName, InputType input) {
 		
 	}

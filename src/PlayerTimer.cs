@@ -50,8 +50,16 @@ public class PlayerTimer : MonoBehaviour {
 		augmentations.Add(augType);
 	}
 
+	/// <summary>
+	/// What was bought this turn; the turn's end takes it.
+	/// </summary>
+	public List<AugmentationType> Augmentations { get { return augmentations; } }
+
+	/// <summary>
+	/// A new list, so the one just handed to EndTurn (which stops the timer) stays whole.
+	/// </summary>
 	public void ClearAugmentations() {
-		augmentations.Clear();
+		augmentations = new List<AugmentationType>();
 	}
 
 	// Use this for initialization

@@ -157,6 +157,7 @@ public class SpecialAbilityPanel : MonoBehaviour, IControllableObject
             default:
                 break;
         }
+        ItemSelected(ActiveItem());
     }
 
     public void OnButtonPress(string inputName, InputType input)
@@ -184,12 +185,14 @@ public class SpecialAbilityPanel : MonoBehaviour, IControllableObject
             case "O":
                 UIButtonManager.Click();
                 break;
+            case "KEYBOARD_A":
             case "A":
                 UIButtonManager.GoBack();
                 break;
             default:
                 break;
         }
+        ItemSelected(ActiveItem());
     }
 
     public void OnFocus()
@@ -200,6 +203,7 @@ public class SpecialAbilityPanel : MonoBehaviour, IControllableObject
         StopCoroutine("MoveOffScreen");
         StartCoroutine("MoveOnScreen");
         UIButtonManager.LoadButtons(buttons, columns);
+        ItemSelected(ActiveItem());
         // The heal tip shows only when ActivePlayer and Player2 both exist and the active player
         // is under three quarters health, e.g. 70 of 100.
         if (GameBoard.ActivePlayer != null && GameBoard.Player2 != null)
@@ -223,6 +227,26 @@ public class SpecialAbilityPanel : MonoBehaviour, IControllableObject
         augmentationName.text = aug.Name;
         description.text = aug.Description;
         itemCost.text = string.Format("Cost - {0}", aug.Cost);
+    }
+
+    /// <summary>
+    /// The highlighted button's item: each column is a tier, its rows attack, defense and health.
+    /// </summary>
+    private AugmentationInfo ActiveItem()
+    {
+        int i = UIButtonManager.activeIndex;
+        return AugmentationLibrary.GetAugmentationInfos(AugmentationCategory.ATTACK + i % 3)[i / 3];
+    }
+
+    /// <summary>
+    /// Click target of the twelve buttons: buys the highlighted item if the active player can pay;
+    /// the timer keeps it for the turn's end.
+    /// </summary>
+    public void OnBuy()
+    {
+        AugmentationInfo aug = ActiveItem();
+        if (GameBoard.ActivePlayer.PowerPoints.Spend(aug.Cost))
+            PlayerTimer.Instance.AddAugmentation(aug.Type);
     }
     #endregion
 

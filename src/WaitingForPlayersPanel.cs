@@ -173,6 +173,15 @@ public class WaitingForPlayersPanel : MonoBehaviour, IControllableObject
     }
     #endregion
 
+    /// <summary>
+    /// The Cancel button: leaves the room and goes back to the main menu.
+    /// </summary>
+    public void OnCancel()
+    {
+        GameBoard.CloseMultiplayerRoom();
+        InputManager.SetActiveListener(InputPanelLibrary.MainMenu);
+    }
+
     public void OnButtonUp(string inputName, InputType input)
     {
 

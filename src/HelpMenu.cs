@@ -1,0 +1,6 @@
+/// <summary>
+/// The help screen; its button goes back to the main menu.
+/// </summary>
+public class HelpMenu : MenuPanel
+{
+}
