@@ -36,7 +36,7 @@ public static class PhotonNetwork
     static readonly List<RoomInfo> offered = new List<RoomInfo>();
     static bool master;
     static PhotonPlayer other;
-    static int lastViewId;
+    static readonly HashSet<int> viewIds = new HashSet<int>();
 
     public static int countOfRooms { get { return offered.Count + (room != null ? 1 : 0); } }
 
@@ -109,13 +109,15 @@ public static class PhotonNetwork
 
     public static int AllocateViewID()
     {
-        // View IDs from 1000 up belong to the local player; below are scene views.
-        return 1000 + ++lastViewId;
+        // View IDs from 1001 up belong to the local player (below 1000 are scene views); freed IDs are handed out again.
+        int id = 1001;
+        while (!viewIds.Add(id)) id++;
+        return id;
     }
 
     public static void UnAllocateViewID(int viewID)
     {
-        // Nothing to hand back: IDs are never reused in-process.
+        viewIds.Remove(viewID);
     }
 
     public static void Destroy(GameObject go)
@@ -172,7 +174,7 @@ public static class PhotonNetwork
         offered.Clear();
         Outbox.Clear();
         playerName = "";
-        lastViewId = 0;
+        viewIds.Clear();
     }
     #endregion
 

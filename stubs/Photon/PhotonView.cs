@@ -9,8 +9,8 @@ public class PhotonView : MonoBehaviour
     public int instantiationId;
     public int prefix = -1;
 
-    /// <summary>Every view in this process belongs to this peer.</summary>
-    public bool isMine { get { return true; } }
+    /// <summary>IDs 1000-1999 are this peer's (AllocateViewID), 2000 up the other player's; scene views (below 1000) are the master's, or this peer's outside a room.</summary>
+    public bool isMine { get { return isSceneView ? !PhotonNetwork.isNonMasterClientInRoom : viewID < 2000; } }
 
     public bool isSceneView { get { return viewID < 1000; } }
 
