@@ -1285,6 +1285,11 @@ public class GameBoard : MonoBehaviour
 
         HUD.PlayTurnChanged(nextPlayer);
         yield return new WaitForSeconds(2.5f);
+        // A shot still in flight can end the game during this wait; then no next turn starts either.
+        if (GameEnded == true)
+        {
+            yield break;
+        }
         // The seed used for this turn's attacks is also used to generate the next player's piece
         // queue.
         StartPlayersTurn(nextPlayer, seed);
