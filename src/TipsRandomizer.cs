@@ -70,10 +70,6 @@ public class TipsRandomizer : MonoBehaviour {
 	private bool didMove = false;
 	private Transform trans;
 	private int tipNumber;
-	/// <summary>
-	/// maxTips is never assigned here and stays 0, so the first UpdateTip call turns off rotating
-	/// tips.
-	/// </summary>
 	private int maxTips;
 	
 	private float noise = 0.4f;
@@ -81,6 +77,7 @@ public class TipsRandomizer : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		trans = transform;
+		maxTips = tipArr.Length;
 	}
 	
 	public void UpdateTip(float delayStart)

@@ -121,6 +121,14 @@ public class PresentationTests
     }
 
     [Fact]
+    public void RotatingTipShowsAfterAMinuteOfTheTurn()
+    {
+        StartGame();
+        Host.Run(60f);
+        Assert.Equal("Holding left and right bumpers shows unit stats", TipsRandomizer.Instance.tipText.text);
+    }
+
+    [Fact]
     public void MusicCrossFadesShiftsMutesAndFadesOut()
     {
         Host.Run(1f);
