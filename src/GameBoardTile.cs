@@ -207,7 +207,9 @@ public class GameBoardTile : MonoBehaviour, IGameObserver
 			// Each level passes its full list on, so the final piece receives every piece merged in
 			// the cascade; their points are added up once, where that piece is placed.
 			if (mergePiecesFromRecursion != null)
+			{
 				mergePieces.AddRange(mergePiecesFromRecursion);
+			}
 
 			SetGamePiece(nextType, mergePieces, mergePoints);
 		}

@@ -11,18 +11,13 @@ public class GameBoardTileFX : MonoBehaviour
     public Color ActiveColor = Color.white;
     public Color InactiveColor = Color.gray;
 
-    public bool Highlighted { get; private set; }
-    public GameBoardTileFXState State { get; private set; }
-
     public void SetHighlighted(bool highlighted)
     {
-        Highlighted = highlighted;
         Highlight.SetActive(highlighted);
     }
 
     public void SetState(GameBoardTileFXState state)
     {
-        State = state;
         renderer.material.color = state == GameBoardTileFXState.Active ? ActiveColor : InactiveColor;
     }
 }

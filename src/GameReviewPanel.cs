@@ -1,5 +1,6 @@
 /// <summary>
-/// Shown when a game is over: names the winner, and its button goes back to the menu.
+/// Shown when a game is over: names the winner, and its button goes back to the menu, or to the
+/// purchase screen once the free plays are used up.
 /// </summary>
 public class GameReviewPanel : MenuPanel
 {

@@ -72,17 +72,60 @@ public class HUD : MonoBehaviour
         Play(player == PlayerSlotType.Player1 ? "Player1Turn" : "Player2Turn");
     }
 
-    public static void PlayDealCardsSound() { Play("DealCards"); }
-    public static void PlayPoofSound() { Play("Poof"); }
-    public static void PlayGroundRumblingSound() { Play("GroundRumbling"); }
-    public static void PlayHealthBuffSound() { Play("HealthBuff"); }
-    public static void PlayDefenseBuffSound() { Play("DefenseBuff"); }
-    public static void PlayAttackBuffSound() { Play("AttackBuff"); }
-    public static void PlayExplosionSound() { Play("Explosion"); }
-    public static void PlayBaseHitSound() { Play("BaseHit"); }
-    public static void PlayGun01Sound() { Play("Gun01"); }
-    public static void PlayGun02Sound() { Play("Gun02"); }
-    public static void PlayRebelSpawn() { Play("RebelSpawn"); }
+    public static void PlayDealCardsSound()
+    {
+        Play("DealCards");
+    }
+
+    public static void PlayPoofSound()
+    {
+        Play("Poof");
+    }
+
+    public static void PlayGroundRumblingSound()
+    {
+        Play("GroundRumbling");
+    }
+
+    public static void PlayHealthBuffSound()
+    {
+        Play("HealthBuff");
+    }
+
+    public static void PlayDefenseBuffSound()
+    {
+        Play("DefenseBuff");
+    }
+
+    public static void PlayAttackBuffSound()
+    {
+        Play("AttackBuff");
+    }
+
+    public static void PlayExplosionSound()
+    {
+        Play("Explosion");
+    }
+
+    public static void PlayBaseHitSound()
+    {
+        Play("BaseHit");
+    }
+
+    public static void PlayGun01Sound()
+    {
+        Play("Gun01");
+    }
+
+    public static void PlayGun02Sound()
+    {
+        Play("Gun02");
+    }
+
+    public static void PlayRebelSpawn()
+    {
+        Play("RebelSpawn");
+    }
 
     static void Play(string clipName)
     {

@@ -59,12 +59,16 @@ public class Hal9000AI : EasyAI
             foreach (AIGameBoardTile tile in board.FindAll(t => t.GamePieceType == GamePieceType.None && t.ID != 0))
             {
                 // Try the drop, score it, then put the board back.
-                var saved = board.ConvertAll(t => (t.GamePieceType, t.Health));
+                List<GamePieceType> savedTypes = board.ConvertAll(t => t.GamePieceType);
+                List<int> savedHealth = board.ConvertAll(t => t.Health);
                 AIStats trial = new AIStats(0);
                 trial.TotalPowerPoints += tile.SetGamePiece(type, ref board);
                 trial.Evaluate(ref board, ref opponent);
                 for (int i = 0; i < board.Count; i++)
-                    (board[i].GamePieceType, board[i].Health) = saved[i];
+                {
+                    board[i].GamePieceType = savedTypes[i];
+                    board[i].Health = savedHealth[i];
+                }
                 if (trial.Score > bestScore)
                 {
                     bestScore = trial.Score;

@@ -5,15 +5,43 @@ using UnityEngine;
 /// </summary>
 public static class PlayerData
 {
-    public static int GetInt(string key, int defaultValue) { return PlayerPrefs.GetInt(key, defaultValue); }
-    public static void SetInt(string key, int value) { PlayerPrefs.SetInt(key, value); }
+    public static int GetInt(string key, int defaultValue)
+    {
+        return PlayerPrefs.GetInt(key, defaultValue);
+    }
 
-    public static float GetFloat(string key, float defaultValue) { return PlayerPrefs.GetFloat(key, defaultValue); }
-    public static void SetFloat(string key, float value) { PlayerPrefs.SetFloat(key, value); }
+    public static void SetInt(string key, int value)
+    {
+        PlayerPrefs.SetInt(key, value);
+    }
 
-    public static bool GetBool(string key, bool defaultValue) { return GetInt(key, defaultValue ? 1 : 0) == 1; }
-    public static void SetBool(string key, bool value) { SetInt(key, value ? 1 : 0); }
+    public static float GetFloat(string key, float defaultValue)
+    {
+        return PlayerPrefs.GetFloat(key, defaultValue);
+    }
 
-    public static string GetString(string key, string defaultValue) { return PlayerPrefs.GetString(key, defaultValue); }
-    public static void SetString(string key, string value) { PlayerPrefs.SetString(key, value); }
+    public static void SetFloat(string key, float value)
+    {
+        PlayerPrefs.SetFloat(key, value);
+    }
+
+    public static bool GetBool(string key, bool defaultValue)
+    {
+        return GetInt(key, defaultValue ? 1 : 0) == 1;
+    }
+
+    public static void SetBool(string key, bool value)
+    {
+        SetInt(key, value ? 1 : 0);
+    }
+
+    public static string GetString(string key, string defaultValue)
+    {
+        return PlayerPrefs.GetString(key, defaultValue);
+    }
+
+    public static void SetString(string key, string value)
+    {
+        PlayerPrefs.SetString(key, value);
+    }
 }

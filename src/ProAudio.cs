@@ -3,7 +3,7 @@ using SELREVEX;
 
 /// <summary>
 /// The scene's audio: named sound effects played at a place with the SFX volume, and the music
-/// channel with its tracks. Reports each sound and each change of the leading music track to the log.
+/// channel with its tracks. Reports each change of the leading music track to the log.
 /// </summary>
 public class ProAudio : MonoBehaviour
 {

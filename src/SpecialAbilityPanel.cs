@@ -228,6 +228,7 @@ public class SpecialAbilityPanel : MonoBehaviour, IControllableObject
         description.text = aug.Description;
         itemCost.text = string.Format("Cost - {0}", aug.Cost);
     }
+    #endregion
 
     /// <summary>
     /// The highlighted button's item: each column is a tier, its rows attack, defense and health.
@@ -248,7 +249,6 @@ public class SpecialAbilityPanel : MonoBehaviour, IControllableObject
         if (GameBoard.ActivePlayer.PowerPoints.Spend(aug.Cost))
             PlayerTimer.Instance.AddAugmentation(aug.Type);
     }
-    #endregion
 
     public void OnButtonUp(string inputName, InputType input)
     {

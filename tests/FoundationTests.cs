@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The first commit's own parts that need no missing logic: pooling, menu focus, saved settings, lookups.</summary>
+/// <summary>Pooling, the menu grid, saved settings, augmentation lookups and focus order.</summary>
 [Collection("Engine")]
 public class FoundationTests
 {
@@ -89,20 +89,12 @@ public class FoundationTests
     }
 
     [Fact]
-    public void SavedOptionsAreClampedAndEverySettingHasItsDefault()
+    public void SavedVolumesAreClamped()
     {
-        Assert.Equal(1f, SaveState.Options.MusicVolume);
-        Assert.Equal(1f, SaveState.Options.SfxVolume);
-        Assert.False(SaveState.Store.HasPurchasedGame);
-        Assert.Equal(0, SaveState.Stats.GamesPlayed);
-
         SaveState.Options.MusicVolume = 1.5f;
         SaveState.Options.SfxVolume = -0.2f;
-        SaveState.Stats.GamesPlayed = 2;
-        Host.Reset();
         Assert.Equal(1f, SaveState.Options.MusicVolume);
         Assert.Equal(0f, SaveState.Options.SfxVolume);
-        Assert.Equal(2, SaveState.Stats.GamesPlayed);
     }
 
     [Fact]

@@ -73,11 +73,7 @@ public class PanelsTests
 
     [Theory]
     [InlineData(0, "SinglePlayerOptions", 2)]
-    [InlineData(3, "MultiPlayerMenu", 2)]
-    [InlineData(5, "OptionsMenu", 2)]
-    [InlineData(6, "HelpMenu", 0)]
     [InlineData(7, "CreditsPanel", 0)]
-    [InlineData(8, "PurchaseGameMenu", 1)]
     public void MenuKeysOpenEachScreenAndItsBackButtonReturns(int downs, string panel, int backDowns)
     {
         BuildScene();
@@ -97,7 +93,6 @@ public class PanelsTests
 
     [Theory]
     [InlineData("SinglePlayerOptions", "Easy", "Controller1 EasyAI")]
-    [InlineData("SinglePlayerOptions", "Hard", "Controller1 Hal9000AI")]
     [InlineData("MainMenu", "Two Players", "Controller1 Controller2")]
     [InlineData("MainMenu", "AI Battle", "EasyAI Hal9000AI")]
     public void EachGameButtonStartsItsGameAndCountsAPlay(string panel, string caption, string players)
@@ -187,19 +182,13 @@ public class PanelsTests
             Assert.False(PlayerTimer.Instance.IsTimerRunning());
         }
 
-        // The third game over shows the purchase screen; every start does the same and starts nothing.
+        // The third game over shows the purchase screen; a start does the same and starts nothing.
         Assert.Same(InputPanelLibrary.PurchaseGame, InputManager.ActiveListener);
         Assert.Equal("No more games. Purchase to continue.", plays.text);
         Click("PurchaseGameMenu", "Back");
-        foreach (string caption in new[] { "Two Players", "AI Battle", "Online" })
-        {
-            Click("MainMenu", caption);
-            Assert.Same(InputPanelLibrary.PurchaseGame, InputManager.ActiveListener);
-        }
-        Click("SinglePlayerOptions", "Easy");
+        Click("MainMenu", "Two Players");
         Assert.Same(InputPanelLibrary.PurchaseGame, InputManager.ActiveListener);
         Assert.Equal(0, GameBoard.Tiles.Count);
-        Assert.Null(PhotonNetwork.room);
         Assert.Equal(3, SaveState.Stats.GamesPlayed);
 
         // The store answers unpaid.

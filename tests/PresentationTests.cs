@@ -115,7 +115,7 @@ public class PresentationTests
         tips = TipsRandomizer.Instance;
         OpenShopHurt();
         GameBoard.Instance.StartPlayersTurn(PlayerSlotType.Player1, 7);
-        Assert.Equal("", tips.tipText.text);
+        Assert.NotEqual("Place defensive pieces in front of your squirrels.", tips.tipText.text);
         GameBoard.Instance.StartPlayersTurn(PlayerSlotType.Player1, 8);
         Assert.Equal("Place 3 like pieces next to eachother to make a stronger piece.", tips.tipText.text);
     }

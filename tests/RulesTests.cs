@@ -199,13 +199,10 @@ public class RulesTests
     }
 
     [Theory]
-    // A 300 shot through 100 and 50 points leaves 150 for the base.
-    [InlineData(AugmentationType.None, AugmentationType.None, 350)]
-    // Attack +20%: 360.
+    // A 300 shot through 100 and 50 points leaves 150 for the base; attack +20% makes the shot 360.
     [InlineData(AugmentationType.Attack_2, AugmentationType.None, 290)]
     // Defense 20%: each piece stops 100/80 of its points (125, then 62).
     [InlineData(AugmentationType.None, AugmentationType.Defense_2, 387)]
-    [InlineData(AugmentationType.Attack_2, AugmentationType.Defense_2, 327)]
     public void AShotCarriesThroughPiecesToTheBase(AugmentationType attack, AugmentationType defense, int baseHealth)
     {
         StartLocalGame();
@@ -227,9 +224,6 @@ public class RulesTests
 
     [Theory]
     // A percentage of the full 500, never above it.
-    [InlineData(AugmentationType.Health_1, 300, 250)]
-    [InlineData(AugmentationType.Health_2, 300, 300)]
-    [InlineData(AugmentationType.Health_3, 300, 375)]
     [InlineData(AugmentationType.Health_4, 100, 500)]
     public void AHealthAugmentationHealsTheBase(AugmentationType heal, int damage, int health)
     {

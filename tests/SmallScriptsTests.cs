@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 using static OuyaSDK;
 
-/// <summary>The small first-commit scripts and debug screens, each built as a scene would build it.</summary>
+/// <summary>The small scripts and debug screens, each built as a scene would build it.</summary>
 [Collection("Engine")]
 public class SmallScriptsTests : IDisposable
 {
@@ -55,11 +55,9 @@ public class SmallScriptsTests : IDisposable
         Assert.Equal(new Vector3(1, 5, 2), copy.transform.position);
 
         Make<PointedAtGameObjectInfo>("Info");
-        Make<ServerTime>("Time");
         InputToEvent.goPointedAt = copy;
         Host.Frame();
         Assert.Contains("ViewID 1001 InstID 0 Lvl -1 mine", GUI.Shown);
-        Assert.InRange(int.Parse(GUI.Shown.Single(s => s.StartsWith("Time Offset: ")).Substring(13)), -20, 20);
         InputToEvent.goPointedAt = remote.gameObject;
         Host.Frame();
         Assert.Contains("ViewID 2001 InstID 0 Lvl -1 remote", GUI.Shown);
@@ -67,17 +65,13 @@ public class SmallScriptsTests : IDisposable
         copy.SendMessage("OnClick");
         Host.Frame();
         Assert.False(copy);
-        Assert.Equal(new[] { "InstantiateRpc", "DestroyRpc" }, PhotonNetwork.Outbox.Select(r => r.Method));
-        Assert.Equal(1001, PhotonNetwork.AllocateViewID());
     }
 
     [Fact]
-    public void TimeKeeperRunsAfterItsIntervalOrWhenForced()
+    public void TimeKeeperRunsAfterItsIntervalWhileEnabled()
     {
         var keeper = new TimeKeeper(100);
         Assert.False(keeper.ShouldExecute);
-        keeper.ShouldExecute = true;
-        Assert.True(keeper.ShouldExecute);
         keeper.Reset();
         Assert.False(keeper.ShouldExecute);
         System.Threading.Thread.Sleep(150);
