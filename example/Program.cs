@@ -45,7 +45,7 @@ public static class Program
     public static string Line(string line)
     {
         string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        KeyCode key;
+        Action<bool> set;
         if (w.Length == 0)
         {
             return "";
@@ -60,6 +60,18 @@ public static class Program
             case "rclick":
                 Press(down => Input.SetMouseButton(1, down));
                 return "";
+            case "hold":
+            case "release":
+                set = Button(w.Skip(1).ToArray());
+                if (set == null)
+                {
+                    return "Unknown line: " + line + "\n";
+                }
+                set(w[0] == "hold");
+                break;
+            case "room":
+                PhotonNetwork.OfferRoom(w[1], 1);
+                break;
             case "join":
                 PhotonNetwork.JoinSecondPlayer(w[1]);
                 break;
@@ -75,25 +87,46 @@ public static class Program
                 return sent;
             case "pad1":
             case "pad2":
-                var player = w[0] == "pad1" ? OuyaSDK.OuyaPlayer.player1 : OuyaSDK.OuyaPlayer.player2;
                 if (w.Length > 2)
                 {
-                    OuyaInputManager.SetAxis(w[1], player, float.Parse(w[2], CultureInfo.InvariantCulture));
+                    OuyaInputManager.SetAxis(w[1], Pad(w[0]), float.Parse(w[2], CultureInfo.InvariantCulture));
                     break;
                 }
-                var button = Enum.Parse<OuyaSDK.KeyEnum>(w[1].StartsWith("BUTTON_") ? w[1] : "BUTTON_" + w[1]);
-                Press(down => OuyaInputManager.SetButton(button, player, down));
+                Press(Button(w));
                 return "";
             default:
-                if (char.IsDigit(w[0][0]) || !Enum.TryParse(w[0], true, out key))
+                set = Button(w);
+                if (set == null)
                 {
                     return "Unknown line: " + line + "\n";
                 }
-                Press(down => Input.SetKey(key, down));
+                Press(set);
                 return "";
         }
         Host.Frame();
         return "";
+    }
+
+    // What sets the key or pad button that the words name down or up; null if they name none.
+    static Action<bool> Button(string[] w)
+    {
+        KeyCode key;
+        if (w[0] == "pad1" || w[0] == "pad2")
+        {
+            var player = Pad(w[0]);
+            var button = Enum.Parse<OuyaSDK.KeyEnum>(w[1].StartsWith("BUTTON_") ? w[1] : "BUTTON_" + w[1]);
+            return down => OuyaInputManager.SetButton(button, player, down);
+        }
+        if (char.IsDigit(w[0][0]) || !Enum.TryParse(w[0], true, out key))
+        {
+            return null;
+        }
+        return down => Input.SetKey(key, down);
+    }
+
+    static OuyaSDK.OuyaPlayer Pad(string word)
+    {
+        return word == "pad1" ? OuyaSDK.OuyaPlayer.player1 : OuyaSDK.OuyaPlayer.player2;
     }
 
     // Down for one frame, up the next.

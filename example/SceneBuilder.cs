@@ -345,6 +345,7 @@ public static class SceneBuilder
         Bastille bastille = Add<Bastille>(name, null, x, 0f, 2.5f);
         bastille.Player = player;
         bastille.Anim = bastille.gameObject.AddComponent<Animator>();
+        bastille.Anim.Play("Idle"); // the controller's default state
         bastille.SmokeParticleSystems = new[] { Add<ParticleSystem>("Smoke", bastille.transform, 0f, 2f) };
         bastille.FireParticleSystems = new[] { Add<ParticleSystem>("Fire", bastille.transform, 0f, 1f) };
         return bastille;

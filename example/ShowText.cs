@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// What the screen shows, as text: the focused panel with its buttons (the highlighted one in
-/// brackets), the players, the queue, the board and the labels in view.
+/// brackets), the players and the queue as the HUD shows them, the board, the camera, the bases, the
+/// music and the labels in view.
 /// </summary>
 public static class ShowText
 {
@@ -23,13 +24,27 @@ public static class ShowText
             }
             text.Append('\n');
         }
+        PlayerInfoPanel[] panels = Host.Objects.Select(g => g.GetComponent<PlayerInfoPanel>()).Where(p => p && p.gameObject.activeInHierarchy).ToArray();
+        if (panels.Length > 0)
+        {
+            text.Append("Players: " + string.Join(" | ", panels.Select(p => string.Format("{0}{1} health {2}, acorns {3}",
+                p.TurnMarker.activeSelf ? "*" : "", p.NameLabel.text, p.HealthLabel.text, p.PointsLabel.text))) + "\n");
+        }
         if (GameBoard.Exists && GameBoard.Tiles.Count > 0 && GameBoard.Tiles.GetTile(0))
         {
-            text.Append("Players: " + string.Join(" | ", new[] { GameBoard.Player1, GameBoard.Player2 }.Select(p => string.Format(
-                "{0}{1} health {2}/{3}, acorns {4}", p == GameBoard.ActivePlayer ? "*" : "", p.Name,
-                p.Health.HealthPoints, p.Health.DefaultHealth, p.PowerPoints.Points))) + "\n");
-            text.Append("Queue: " + string.Join(" ", GameBoard.ActivePlayer.GamePieceQueue.ToArray()) + "\n");
+            // The cards in front of the camera that carries them, left to right; the pool parks the others far away.
+            Transform eye = HUD.GamePieceQueue.WorldCamera.transform;
+            text.Append("Queue: " + string.Join(" ", Host.Objects.Select(g => g.GetComponent<CardCache>())
+                .Where(c => c && c.gameObject.activeInHierarchy && Vector3.Distance(c.transform.position, eye.position) < 1f)
+                .OrderBy(c => c.transform.localPosition.x).Select(c => c.Type)) + "\n");
             Board(text);
+            Camera3D(text);
+        }
+        AudioSource music = SceneBuilder.Scene == "Game" ? ProAudio.MusicChannel.GetComponentsInChildren<AudioSource>().Where(s => s.isPlaying)
+            .OrderByDescending(s => s.volume).FirstOrDefault() : null;
+        if (music)
+        {
+            text.AppendFormat("Music: {0} {1}%\n", music.clip.name, System.Math.Round(music.volume * 100f));
         }
         foreach (UILabel label in Host.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<UILabel>()))
         {
@@ -42,6 +57,17 @@ public static class ShowText
             }
         }
         return text.ToString();
+    }
+
+    // The camera's zoom and sky, and each base's damage state with its smoke and fire.
+    static void Camera3D(StringBuilder text)
+    {
+        CameraController view = CameraController.Instance;
+        Material sky = Camera.main.GetComponent<Skybox>().material;
+        text.AppendFormat("View: zoom {0}, sky {1}{2}\n", view.zoomLevel, sky ? sky.name : "none", view.LightRain.activeSelf ? ", rain" : "");
+        text.Append("Bases: " + string.Join(" | ", new[] { GameBoard.Instance.Bastille, GameBoard.Instance.RebelBase }.Select(b => b.name + " "
+            + (b.Anim.State ?? "none") + (b.SmokeParticleSystems.Any(p => p.isPlaying) ? ", smoke" : "")
+            + (b.FireParticleSystems.Any(p => p.isPlaying) ? ", fire" : ""))) + "\n");
     }
 
     // Rows top to bottom, columns A to J; "|" parts the halves, [..] is the cursor.

@@ -37,10 +37,10 @@ namespace UnityEngine
         public void Pause() { offset = time; playing = false; }
         public void Stop() { offset = 0f; playing = false; }
 
-        /// <summary>A one-shot sound at a place: written to the log as "[sound] name".</summary>
+        /// <summary>A one-shot sound at a place: written to the log as "[sound] name volume%".</summary>
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
         {
-            Debug.Log("[sound] " + clip.name);
+            Debug.Log("[sound] " + clip.name + " " + System.Math.Round(volume * 100f) + "%");
         }
     }
 }
