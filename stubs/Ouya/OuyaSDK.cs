@@ -9,7 +9,7 @@ using System.Collections.Generic;
 /// </summary>
 public class OuyaSDK
 {
-    public enum OuyaPlayer { none, player1, player2, player3, player4 }
+    public enum OuyaPlayer { none, player1, player2 }
 
     public enum KeyEnum
     {

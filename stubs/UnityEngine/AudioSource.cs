@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop, mute, playOnAwake = true;
         public bool bypassEffects, bypassListenerEffects, bypassReverbZones;
         public int priority = 128;

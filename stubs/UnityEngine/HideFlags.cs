@@ -3,5 +3,5 @@ namespace UnityEngine
 {
     /// <summary>Editor visibility flags of an object.</summary>
     [System.Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
+    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2 }
 }

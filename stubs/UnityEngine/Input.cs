@@ -23,9 +23,7 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return released.Contains(key); }
-        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
         public static string[] GetJoystickNames() { return JoystickNames; }
         public static Touch[] touches { get { return Touches; } }
         public static int touchCount { get { return Touches.Length; } }

@@ -1,15 +1,13 @@
 // Stand-in for part of the Unity engine, written for this project: key codes (Unity's numbering).
 namespace UnityEngine
 {
-    /// <summary>Keyboard keys and mouse buttons.</summary>
+    /// <summary>The keyboard keys the game reads and the mouse buttons.</summary>
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Comma = 44, Minus = 45, Period = 46, Slash = 47,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        RightShift = 303, LeftShift, RightControl, LeftControl,
-        Mouse0 = 323, Mouse1, Mouse2
+        Return = 13, Escape = 27, Space = 32, Slash = 47,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5,
+        A = 97, D = 100, S = 115, W = 119,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+        Mouse0 = 323, Mouse1
     }
 }

@@ -33,10 +33,8 @@ namespace UnityEngine
             return Host.Start(this, (IEnumerator)Host.Call(this, methodName, value, value != null), methodName);
         }
         public void StopCoroutine(string methodName) { Host.StopCoroutines(this, methodName); }
-        public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
 
         /// <summary>Calls the parameterless method after time seconds of game time.</summary>
         public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, due = Time.time + time }); }
-        public void CancelInvoke() { Host.invokes.RemoveAll(i => i.owner == this); }
     }
 }

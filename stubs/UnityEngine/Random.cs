@@ -4,10 +4,7 @@ namespace UnityEngine
     /// <summary>Unity's random numbers, drawn from one shared System.Random.</summary>
     public static class Random
     {
-        static System.Random rng = new System.Random();
-
-        /// <summary>Restarts the sequence, so runs with the same seed draw the same numbers.</summary>
-        public static void InitState(int seed) { rng = new System.Random(seed); }
+        static readonly System.Random rng = new System.Random();
 
         /// <summary>An int from min up to but not including max (min when max &lt;= min).</summary>
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }

@@ -2,5 +2,5 @@
 namespace UnityEngine
 {
     /// <summary>The frame a rotation or move is measured in.</summary>
-    public enum Space { World, Self }
+    public enum Space { Self }
 }

@@ -8,20 +8,18 @@ namespace UnityEngine
         public static float time { get { return (float)now; } }
         public static float deltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
-        public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
 
         internal static void Advance(float step)
         {
             deltaTime = step * timeScale;
             now += deltaTime;
-            realtimeSinceStartup += step;
             frameCount++;
         }
 
         internal static void Reset()
         {
-            now = 0; deltaTime = 0; timeScale = 1f; realtimeSinceStartup = 0; frameCount = 0;
+            now = 0; deltaTime = 0; timeScale = 1f; frameCount = 0;
         }
     }
 }

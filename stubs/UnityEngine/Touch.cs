@@ -4,11 +4,9 @@ namespace UnityEngine
     /// <summary>One finger on the screen, as the host hands it to Input.Touches.</summary>
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 }

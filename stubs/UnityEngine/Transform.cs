@@ -69,9 +69,7 @@ namespace UnityEngine
 
         public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self)
         {
-            Quaternion q = Quaternion.Euler(xAngle, yAngle, zAngle);
-            if (relativeTo == Space.Self) localRotation = localRotation * q;
-            else rotation = q * rotation;
+            localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
         }
         public void LookAt(Transform target) { LookAt(target.position); }
         /// <summary>Turns forward toward the point, keeping world up as up.</summary>
