@@ -22,37 +22,26 @@ public class OuyaSDK
     public class Product { public string identifier; }
     public class Receipt { public string identifier; }
 
-    public interface IMenuButtonUpListener { void OuyaMenuButtonUp(); }
-    public interface IMenuAppearingListener { void OuyaMenuAppearing(); }
-    public interface IPauseListener { void OuyaOnPause(); }
-    public interface IResumeListener { void OuyaOnResume(); }
+    public interface IMenuButtonUpListener { }
+    public interface IMenuAppearingListener { }
+    public interface IPauseListener { }
+    public interface IResumeListener { }
 
     public interface IFetchGamerInfoListener
     {
-        void OuyaFetchGamerInfoOnSuccess(string uuid, string username);
         void OuyaFetchGamerInfoOnFailure(int errorCode, string errorMessage);
-        void OuyaFetchGamerInfoOnCancel();
     }
 
     public interface IPurchaseListener
     {
-        void OuyaPurchaseOnSuccess(Product product);
         void OuyaPurchaseOnFailure(int errorCode, string errorMessage);
-        void OuyaPurchaseOnCancel();
     }
 
-    public interface IGetProductsListener
-    {
-        void OuyaGetProductsOnSuccess(List<Product> products);
-        void OuyaGetProductsOnFailure(int errorCode, string errorMessage);
-        void OuyaGetProductsOnCancel();
-    }
+    public interface IGetProductsListener { }
 
     public interface IGetReceiptsListener
     {
         void OuyaGetReceiptsOnSuccess(List<Receipt> receipts);
-        void OuyaGetReceiptsOnFailure(int errorCode, string errorMessage);
-        void OuyaGetReceiptsOnCancel();
     }
 
     static class Listeners<T>

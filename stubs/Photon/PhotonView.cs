@@ -19,10 +19,6 @@ public class PhotonView : MonoBehaviour
         return component.GetComponent<PhotonView>();
     }
 
-    public static PhotonView Get(GameObject gameObject)
-    {
-        return gameObject.GetComponent<PhotonView>();
-    }
 
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {

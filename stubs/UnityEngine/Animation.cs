@@ -33,8 +33,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying { get { return Playing != null; } }
-
         public bool Play() { return clip != null && Play(clip.name); }
         public bool Play(string animation) { queue.Clear(); Start(animation); return true; }
 

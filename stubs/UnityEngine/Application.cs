@@ -5,7 +5,6 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate = -1;
-        public static string loadedLevelName { get; internal set; } = "";
 
         public static void Quit()
         {

@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop, playOnAwake = true;
         public bool bypassEffects, bypassListenerEffects, bypassReverbZones;
         public int priority = 128;
         bool playing;

@@ -26,8 +26,6 @@ namespace UnityEngine
 
         public static void Label(Rect position, string text) { Shown.Add(text); }
 
-        public static bool Button(Rect position, string text) { return Pressed(text); }
-
         internal static bool Pressed(string text)
         {
             Shown.Add("[" + text + "]");

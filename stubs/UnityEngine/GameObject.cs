@@ -24,7 +24,6 @@ namespace UnityEngine
             if (register) Host.Register(this);
         }
 
-        public GameObject gameObject { get { return this; } }
         public bool activeInHierarchy { get { return activeSelf && !asset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
         /// <summary>Activating runs Awake/OnEnable of the newly active components; deactivating stops their coroutines.</summary>
@@ -84,7 +83,6 @@ namespace UnityEngine
             var all = GetComponentsInChildren<T>(false);
             return all.Length > 0 ? all[0] : default(T);
         }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var found = new List<T>();
@@ -102,7 +100,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         /// <summary>Calls the method of that name (public or private) on every component of an active object.</summary>
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {

@@ -119,7 +119,6 @@ namespace UnityEngine
             pendingLevel = null;
             if (!scenes.TryGetValue(name, out Action build)) { Debug.LogError("Level '" + name + "' couldn't be loaded: not registered"); return; }
             foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null && !go.keep) DestroyNow(go);
-            Application.loadedLevelName = name;
             build();
         }
 

@@ -71,7 +71,6 @@ namespace UnityEngine
                 else ay = (float)Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
                 return new Vector3(Deg(ax), Deg(ay), Deg(az));
             }
-            set { this = Euler(value); }
         }
 
         static float Deg(float rad)

@@ -24,12 +24,10 @@ namespace UnityEngine
             get { return _parent == null ? localRotation : _parent.rotation * localRotation; }
             set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return _parent == null ? localScale : Scale(_parent.lossyScale, localScale, false); } }
         public Vector3 up { get { return rotation * new Vector3(0, 1, 0); } }
-        public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
-        public Vector3 right { get { return rotation * new Vector3(1, 0, 0); } }
 
         /// <summary>Re-parenting keeps the world position, rotation and (roughly) scale.</summary>
         public Transform parent
