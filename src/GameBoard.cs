@@ -1149,10 +1149,10 @@ public class GameBoard : MonoBehaviour
     /// </summary>
     private System.Collections.IEnumerator CR_EndTurn(PlayerSlotType player, List<AugmentationType> augmentations, int seed)
     {
-        // Input stays blocked for the whole sequence. It is restored at the game-over exit after the
-        // attacks and before the turn change's wait, so the game-over exit after that wait and the
-        // end have it too; the game-over exit inside the attacks leaves it to the next game's start,
-        // and a yield break added anywhere else would leave InputAllowed false.
+        // Input stays blocked for the whole sequence and is restored on the three exits after the
+        // attacks (game over, game over during the turn change's wait, and the end); the game-over
+        // exit inside the attacks leaves it to the next game's start. A yield break added anywhere
+        // else would leave InputAllowed false.
         InputAllowed = false;
         SetCursorVisibility(false);
 
