@@ -218,9 +218,6 @@ public class GameBoard : MonoBehaviour
         {
             return;
         }
-        // Stop the timer
-        PlayerTimer.Instance.StopTimer();
-
         // If player does not exist, cancel the turn.
         // If the slot does not match the active player's slot, cancel the turn.
         if (playerSlot.HasValue == false ||
@@ -228,6 +225,9 @@ public class GameBoard : MonoBehaviour
         {
             return;
         }
+        // Stop the timer
+        PlayerTimer.Instance.StopTimer();
+
         if (GameBoard.Multiplayer.State == NetworkState.Connected)
         {
             // Online, augmentations are sent as a comma-separated string of their integer values,

@@ -82,6 +82,8 @@ public class RulesTests
         Put(0, 0, GamePieceType.Offense2);
         GamePiece wall = Put(5, 0, GamePieceType.Defense2);
         Put(0, 5, GamePieceType.Offense1);
+        // The rebels can't end the monarchy's turn.
+        GameBoard.Instance.EndTurn(PlayerSlotType.Player2, new List<AugmentationType>());
         int seed = (int)(Time.time * 1000.0f);
         EndTurn(PlayerSlotType.Player1);
         Assert.InRange(wall.Health.HealthPoints, 40, 50);
