@@ -160,6 +160,9 @@ public class RulesTests
         Assert.Equal(GamePieceType.Offense3, Tile(2, 2).GamePieceType);
         Assert.Equal(1, PieceCount());
         Assert.Equal(merged.Sum(p => p.MergePoints), GameBoard.Player1.PowerPoints.Points);
+
+        Tile(2, 2).DowngradeGamePiece();
+        Assert.Equal(GamePieceType.Offense2, Tile(2, 2).GamePieceType);
     }
 
     [Theory]
