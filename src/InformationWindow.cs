@@ -16,11 +16,12 @@ public class InformationWindow : MonoBehaviour {
 	public UILabel tipText;
    
 	/// <summary>
-	/// Each call starts a new slide, and nothing stops an earlier one that is still running.
+	/// Each call stops an earlier slide that is still running and starts a new one.
 	/// </summary>
 	public void Show(string message) {
 		tipText.text = message;
-		StartCoroutine(MoveOnScreen());
+		StopCoroutine("MoveOnScreen");
+		StartCoroutine("MoveOnScreen");
 	}
 	
 	// Use this for initialization

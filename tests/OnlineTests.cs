@@ -134,5 +134,14 @@ public class OnlineTests
         Assert.Null(PhotonNetwork.room);
         Assert.Equal(0, GameBoard.Tiles.Count);
         Assert.Same(InputPanelLibrary.MainMenu, InputManager.ActiveListener);
+
+        // The next game ends at once, while the first message shows: the new one stays its full 5 s.
+        if (!leaves) return;
+        Keys("DownArrow", "DownArrow", "Return");
+        Join();
+        PhotonNetwork.LeaveSecondPlayer();
+        Host.Run(2.5f);
+        Assert.Equal("Bob has left the game", InformationWindow.Instance.tipText.text);
+        Assert.Equal(InformationWindow.Instance.onScreenPivot.localPosition, InformationWindow.Instance.transform.localPosition);
     }
 }
