@@ -40,7 +40,7 @@ public class InputManager : MonoBehaviour {
         var obj = comp as IControllableObject;
         if(obj == null)
         {
-            Debug.LogError("Non IControllableObject Found - " + comp.GetType().ToString());
+            Debug.LogError("Non IControllableObject Found - " + typeof(T).ToString());
             return;
         }
         SetActiveListener(obj);
@@ -58,8 +58,8 @@ public class InputManager : MonoBehaviour {
 
 	void Start () 
 	{
-        Instantiate(ouyaGameObject);
-        OuyaGameObject ouyaScript = ouyaGameObject.GetComponent<OuyaGameObject>();
+        GameObject ouya = (GameObject)Instantiate(ouyaGameObject);
+        OuyaGameObject ouyaScript = ouya.GetComponent<OuyaGameObject>();
         ouyaScript.DEVELOPER_ID = OUYA_DEVELOPER_ID;
 		
 		string[] Joysticks = Input.GetJoystickNames();
@@ -368,7 +368,7 @@ public class InputManager : MonoBehaviour {
     }
     void UpdateMouse()
     {
-        if(Input.GetMouseButtonDown(1))
+        if(Input.GetMouseButtonDown(1) && ActiveListener != null)
         {
             // A right mouse click is reported with the keyboard "2" name and InputType.Mouse. This
             // runs every frame, even when ForceMouseInput or MouseActive stops the other inputs.

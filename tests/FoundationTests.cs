@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Pooling, the menu grid, saved settings, augmentation lookups and focus order.</summary>
+/// <summary>Pooling, the menu grid, saved settings, augmentation lookups, the OUYA object and focus order.</summary>
 [Collection("Engine")]
 public class FoundationTests
 {
@@ -110,6 +110,15 @@ public class FoundationTests
 
         Assert.Equal(AugmentationType.Health_3, AugmentationLibrary.GetAugmentationInfos(AugmentationCategory.HEALTH)[2].Type);
         Assert.Equal(AugmentationType.Attack_1, AugmentationLibrary.GetAugmentationInfos(AugmentationCategory.NONE)[0].Type);
+    }
+
+    [Fact]
+    public void TheDeveloperIdGoesToTheLiveOuyaObject()
+    {
+        SceneBuilder.BuildGame();
+        Host.Objects.Select(g => g.GetComponent<InputManager>()).Single(m => m).OUYA_DEVELOPER_ID = "developer";
+        Host.Frame();
+        Assert.Equal("developer", Host.Objects.Single(g => g.name == "OuyaGameObject(Clone)").GetComponent<OuyaGameObject>().DEVELOPER_ID);
     }
 
     [Fact]
