@@ -63,7 +63,7 @@ public class MusicChannel : MonoBehaviour
 
     public void FadeOut(float duration = 1f)
     {
-        StartCoroutine(CR_FadeOut(duration));
+        StartCoroutine("CR_FadeOut", duration);
     }
 
     public void Pause()
@@ -112,6 +112,8 @@ public class MusicChannel : MonoBehaviour
 
     private void PlayOnAudioSource(MusicTrack track, AudioSource source)
     {
+        // A fade-out still running would lower and then stop the new track.
+        StopCoroutine("CR_FadeOut");
         source.clip = track.Track.Clip;
         // Music skips effects, listener effects and reverb zones, so scene audio processing does
         // not colour it.
@@ -134,7 +136,16 @@ public class MusicChannel : MonoBehaviour
             return;
         }
 
-        StartCoroutine(CR_ShiftTracks(duration, track));
+        // A shift needs a playing primary to take the time from. Otherwise the track just fades in
+        // from silence.
+        if (PrimaryAudioSource.isPlaying)
+        {
+            StartCoroutine(CR_ShiftTracks(duration, track));
+        }
+        else
+        {
+            FadeIn(track, duration);
+        }
     }
 
     /// <summary>
@@ -275,6 +286,7 @@ public class MusicChannel : MonoBehaviour
             fadeValue = (Time.time - startTime) / duration;
             yield return new WaitForEndOfFrame();
         }
+        SecondaryAudioSource.volume = Volume * m_secondaryTrack.Volume;
 
         PrimaryAudioSource.Stop();
         // The faded-in source becomes the primary, so the next crossfade or shift fades out from
@@ -302,6 +314,7 @@ public class MusicChannel : MonoBehaviour
             fadeValue = (Time.time - startTime) / duration;
             yield return new WaitForEndOfFrame();
         }
+        PrimaryAudioSource.volume = Volume * m_primaryTrack.Volume;
     }
 
     private IEnumerator CR_ShiftTracks(float duration, MusicTrack track)
@@ -323,6 +336,7 @@ public class MusicChannel : MonoBehaviour
             fadeValue = (Time.time - startTime) / duration;
             yield return new WaitForEndOfFrame();
         }
+        SecondaryAudioSource.volume = Volume * m_secondaryTrack.Volume;
         
         PrimaryAudioSource.Stop();
         SwapTracks();
@@ -330,12 +344,15 @@ public class MusicChannel : MonoBehaviour
 
     private void SwapTracks()
     {
-        // Exchanges only the AudioSource references through the property setters; the track fields
-        // stay as they are.
+        // Exchanges the AudioSource references through the property setters, and the track fields
+        // with them, so each source keeps the volume of the track it plays.
         AudioSource oldPrimaryAudioSource = PrimaryAudioSource;
+        MusicTrack oldPrimaryTrack = m_primaryTrack;
 
         PrimaryAudioSource = SecondaryAudioSource;
         SecondaryAudioSource = oldPrimaryAudioSource;
+        m_primaryTrack = m_secondaryTrack;
+        m_secondaryTrack = oldPrimaryTrack;
     }
 
     private AudioSource m_primaryAudioSource;

@@ -142,16 +142,19 @@ public class PresentationTests
         Assert.Equal(1f, both["MainMenu"] + both["HighClass"], 2);
         Host.Run(0.7f);
         Assert.Equal(new[] { "HighClass" }, Heard().Keys);
-        Assert.InRange(Heard()["HighClass"], 0.9f, 1f);
+        Assert.Equal(1f, Heard()["HighClass"]);
 
-        // A shift starts the new track at the same point of its length.
+        // A shift starts the new track at the same point of its length; it keeps its own track volume.
         Host.Run(3f);
+        ProAudio.GetMusicTrack("HighClassBattle").Volume = 0.5f;
         ProAudio.MusicChannel.ShiftTrack("HighClassBattle", 1f);
         Host.Frame();
         Assert.Equal(Source("HighClass").time, Source("HighClassBattle").time, 1);
         Host.Run(1.2f);
         Assert.Equal(new[] { "HighClassBattle" }, Heard().Keys);
         Assert.Contains("[music] HighClassBattle", log);
+        ProAudio.MusicChannel.Volume = 1f;
+        Assert.Equal(0.5f, Heard()["HighClassBattle"]);
 
         // Muted, new tracks are refused but the playing one goes on and can still fade out.
         ProAudioPrefs.MuteMusicChannel = true;
@@ -170,6 +173,14 @@ public class PresentationTests
         {
             ProAudioPrefs.MuteMusicChannel = false;
         }
+
+        // A track played during a fade-out plays on.
+        ProAudio.MusicChannel.Play("HighClass");
+        ProAudio.FadeOutMusic(1f);
+        Host.Run(0.5f);
+        ProAudio.MusicChannel.Play("LowerClass");
+        Host.Run(1f);
+        Assert.Equal(1f, Heard()["LowerClass"]);
     }
 
     [Fact]
