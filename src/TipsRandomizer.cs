@@ -91,9 +91,9 @@ public class TipsRandomizer : MonoBehaviour {
 		{
 			tipNumber++;
 			PlayerData.SetInt(TIPS_KEY, tipNumber);
-			if(tipNumber < maxTips)
+			if(tipNumber <= maxTips)
 			{
-				this.tipText.text = tipArr[tipNumber];
+				this.tipText.text = tipArr[tipNumber - 1];
 				ShowTips();
 			}
 			else {

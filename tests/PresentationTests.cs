@@ -125,7 +125,7 @@ public class PresentationTests
     {
         StartGame();
         Host.Run(60f);
-        Assert.Equal("Holding left and right bumpers shows unit stats", TipsRandomizer.Instance.tipText.text);
+        Assert.Equal("Place 3 like units adjacent to each other to merge into one stronger unit", TipsRandomizer.Instance.tipText.text);
     }
 
     [Fact]
