@@ -30,6 +30,8 @@ public class AugmentationLibrary
     /// </summary>
     public static AugmentationInfo GetNextLevelAugmentation(AugmentationType type)
     {
+        ForceInit();
+
         AugmentationInfo f = None;
         switch (type)
         {
@@ -51,23 +53,28 @@ public class AugmentationLibrary
     }
 
     /// <summary>
-    /// Level 1 maps to None. Level 4 and the misc types are not listed, so they also fall through
-    /// to the default None.
+    /// Level 1 maps to None. The misc types are not listed, so they also fall through to the
+    /// default None.
     /// </summary>
     public static AugmentationInfo GetPreviousLevelAugmentation(AugmentationType type)
     {
+        ForceInit();
+
         AugmentationInfo f = None;
         switch (type)
         {
             case AugmentationType.Attack_1: f = None; break;
             case AugmentationType.Attack_2: f = Attack1; break;
             case AugmentationType.Attack_3: f = Attack2; break;
+            case AugmentationType.Attack_4: f = Attack3; break;
             case AugmentationType.Defense_1: f = None; break;
             case AugmentationType.Defense_2: f = Defense1; break;
             case AugmentationType.Defense_3: f = Defense2; break;
+            case AugmentationType.Defense_4: f = Defense3; break;
             case AugmentationType.Health_1: f = None; break;
             case AugmentationType.Health_2: f = Health1; break;
             case AugmentationType.Health_3: f = Health2; break;
+            case AugmentationType.Health_4: f = Health3; break;
         }
 
         return f;

@@ -100,13 +100,18 @@ public class FoundationTests
     [Fact]
     public void AugmentationLookupsGiveOneRecordPerTypeAndTheirNeighbouringTiers()
     {
+        // As a new run has it, no record is built yet; a tier lookup may come first.
+        foreach (var field in typeof(AugmentationLibrary).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static))
+            field.SetValue(null, field.FieldType == typeof(bool) ? (object)false : null);
+        Assert.Equal(AugmentationType.Attack_3, AugmentationLibrary.GetNextLevelAugmentation(AugmentationType.Attack_2).Type);
+
         AugmentationInfo attack2 = AugmentationLibrary.GetAugmentation(AugmentationType.Attack_2);
         Assert.Same(attack2, AugmentationLibrary.GetAugmentation(AugmentationType.Attack_2));
         Assert.Same(attack2, AugmentationLibrary.GetNextLevelAugmentation(AugmentationType.Attack_1));
         Assert.Same(AugmentationLibrary.GetAugmentation(AugmentationType.Health_4), AugmentationLibrary.GetNextLevelAugmentation(AugmentationType.Health_4));
         Assert.Equal(AugmentationType.None, AugmentationLibrary.GetNextLevelAugmentation(AugmentationType.Misc_StealPiece).Type);
         Assert.Equal(AugmentationType.Defense_1, AugmentationLibrary.GetPreviousLevelAugmentation(AugmentationType.Defense_2).Type);
-        Assert.Equal(AugmentationType.None, AugmentationLibrary.GetPreviousLevelAugmentation(AugmentationType.Defense_4).Type);
+        Assert.Equal(AugmentationType.Defense_3, AugmentationLibrary.GetPreviousLevelAugmentation(AugmentationType.Defense_4).Type);
 
         Assert.Equal(AugmentationType.Health_3, AugmentationLibrary.GetAugmentationInfos(AugmentationCategory.HEALTH)[2].Type);
         Assert.Equal(AugmentationType.Attack_1, AugmentationLibrary.GetAugmentationInfos(AugmentationCategory.NONE)[0].Type);
