@@ -57,6 +57,10 @@ public class Bastille : MonoBehaviour, IGameObserver {
         GameBoard.GameObservers.Register(this as IGameObserver);
 	}
 
+	void OnDestroy () {
+		GameBoard.GameObservers.Unregister(this);
+	}
+
     /// <summary>
     /// Subscribes once per call. Calling it twice means each health change is handled twice.
     /// </summary>
@@ -119,7 +123,7 @@ public class Bastille : MonoBehaviour, IGameObserver {
             && _state != DamageState.FallingApart)
             DamageStateChanged_FallingApart();
 
-        else if (amount <= Threshold3 && amount > 0
+        else if (amount < Threshold3 && amount > 0
             && _state != DamageState.OnFire)
             DamageStateChanged_OnFire();
 

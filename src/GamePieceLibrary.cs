@@ -24,10 +24,7 @@ public class GamePieceLibrary : MonoBehaviour
         Cache.Load(this.transform);
     }
 
-    /// <summary>
-    /// Unity calls OnDestroy, not a method named Destroy, so this does not run on its own.
-    /// </summary>
-    private void Destroy()
+    private void OnDestroy()
     {
         _instance = null;
     }

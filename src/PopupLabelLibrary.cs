@@ -34,11 +34,11 @@ public class PopupLabelLibrary : MonoBehaviour, IGameObserver
     private void OnDestroy()
     {
         _instance = null;
+        GameBoard.GameObservers.Unregister(this);
     }
 
     /// <summary>
-    /// The handlers are added on every new game and never removed, so each label can be spawned
-    /// more than once after repeated games.
+    /// The handlers are added on every new game and removed when it ends.
     /// </summary>
     public void NewGame()
     {
@@ -48,7 +48,8 @@ public class PopupLabelLibrary : MonoBehaviour, IGameObserver
 
     public void GameOver()
     {
-
+        GameBoard.Player1.PowerPoints.AfterAddingPoints -= new PointsAddedEventHandler(PowerPoints_AfterAddingPoints);
+        GameBoard.Player2.PowerPoints.AfterAddingPoints -= new PointsAddedEventHandler(PowerPoints_AfterAddingPoints);
     }
 
     public void TurnChanged()

@@ -15,7 +15,7 @@ public class UnitStatisticsLibrary : MonoBehaviour
         UnitInformationCache.Load(this.transform);
     }
 
-    private void Destroy()
+    private void OnDestroy()
     {
         _instance = null;
     }

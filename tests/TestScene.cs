@@ -1,5 +1,3 @@
-using System.Collections;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -13,7 +11,5 @@ static class TestScene
         Host.Reset();
         PhotonNetwork.Reset();
         GameBoard.Multiplayer.State = NetworkState.Disconnected;
-        // Observers of earlier scenes (Bastille and PopupLabelLibrary never leave the list) stay registered.
-        ((IList)typeof(GameBoard.GameObservers).GetField("_collection", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
     }
 }
