@@ -188,7 +188,7 @@ public class GamePieceQueueGui : MonoBehaviour {
 				
 				// Tilts the card from its own angle toward 90 minus the camera pitch, so it turns
 				// to face the board while flying.
-				rotationDelta = 90f - Mathf.Lerp(startEuler.x, WorldCamera.transform.localEulerAngles.x, t);
+				rotationDelta = Mathf.Lerp(startEuler.x, 90f - WorldCamera.transform.localEulerAngles.x, t);
 				scale = Mathf.Lerp(startScale, 1f, t);
 				activeObject.transform.localEulerAngles = new Vector3(rotationDelta, 0f, 0f);
 				activeObject.transform.localScale = new Vector3(scale, scale);

@@ -27,9 +27,9 @@ public class PopupLabel : MonoBehaviour, ICacheable {
 
 	void Update() {
 		if(_isInitialized) {
-			// Slerp is clamped at t=1 in Unity, so a late frame leaves the label at its end
+			// Lerp is clamped at t=1 in Unity, so a late frame leaves the label at its end
 			// position.
-			transform.position = Vector3.Slerp(_startPosition, _endPosition, (Time.time - _startTime) / _speed);
+			transform.position = Vector3.Lerp(_startPosition, _endPosition, (Time.time - _startTime) / _speed);
 			if(Time.time - _startTime >= _speed) {
 				_cache.Retire(this);
 			}

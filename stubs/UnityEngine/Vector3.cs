@@ -23,7 +23,6 @@ namespace UnityEngine
         public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
-        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
         public static Vector3 Cross(Vector3 a, Vector3 b)
         {
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
@@ -34,19 +33,6 @@ namespace UnityEngine
         {
             t = Mathf.Clamp01(t);
             return a + (b - a) * t;
-        }
-
-        /// <summary>Turns the direction along the arc and eases the length, as Unity does.</summary>
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float la = a.magnitude, lb = b.magnitude;
-            if (la < 1e-5f || lb < 1e-5f) return Lerp(a, b, t);
-            float angle = (float)Math.Acos(Mathf.Clamp(Dot(a / la, b / lb), -1f, 1f));
-            float sin = (float)Math.Sin(angle);
-            if (sin < 1e-5f) return Lerp(a, b, t);
-            Vector3 dir = (a / la * (float)Math.Sin((1 - t) * angle) + b / lb * (float)Math.Sin(t * angle)) / sin;
-            return dir * (la + (lb - la) * t);
         }
 
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
