@@ -1149,10 +1149,8 @@ public class GameBoard : MonoBehaviour
     /// </summary>
     private System.Collections.IEnumerator CR_EndTurn(PlayerSlotType player, List<AugmentationType> augmentations, int seed)
     {
-        // Input stays blocked for the whole sequence and is restored on the three exits after the
-        // attacks (game over, game over during the turn change's wait, and the end); the game-over
-        // exit inside the attacks leaves it to the next game's start. A yield break added anywhere
-        // else would leave InputAllowed false.
+        // Input stays blocked for the whole sequence and is restored on every exit below; a yield
+        // break added anywhere else would leave InputAllowed false.
         InputAllowed = false;
         SetCursorVisibility(false);
 
@@ -1256,6 +1254,7 @@ public class GameBoard : MonoBehaviour
                     // before each attack rather than once before the loop.
                     if (GameEnded == true)
                     {
+                        InputAllowed = true;
                         yield break;
                     }
 

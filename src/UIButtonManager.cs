@@ -34,26 +34,28 @@ public class UIButtonManager : MonoBehaviour
             }
         }
         Buttons = buttons;
+        ActiveButton = null;
         int index = 0;
         foreach (UIControllableButton item in Buttons)
         {
             item.MyIndex = index;
             index++;
         }
-        // Integer division: 7 buttons in 2 columns gives 3 per column, so the seventh button is
-        // never reached by MoveRight. col must not be zero.
-        itemsPerColumn = (int)(Buttons.Count / col);
+        // Rounded up: 7 buttons in 2 columns gives 4 per column, the last column holding 3. col must
+        // not be zero.
+        itemsPerColumn = (Buttons.Count + col - 1) / col;
 
         EnableFirstButton();
 
     }
 
     /// <summary>
-    /// Single-column load. Initialize empties the list first, so the previous buttons are not
-    /// un-highlighted.
+    /// Single-column load. The previous buttons are un-highlighted before Initialize empties the
+    /// list.
     /// </summary>
     public static void LoadButtons(List<UIControllableButton> buttons)
     {
+        LooseFocus();
         Initialize();
         LoadButtons(buttons, 1);
     }
