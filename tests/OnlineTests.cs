@@ -135,8 +135,8 @@ public class OnlineTests
         Assert.Equal(0, GameBoard.Tiles.Count);
         Assert.Same(InputPanelLibrary.MainMenu, InputManager.ActiveListener);
 
-        // The next game ends at once, while the first message shows: the new one stays its full 5 s.
         if (!leaves) return;
+        // The next game ends at once, while the first message shows: the new one stays its full 5 s.
         Keys("DownArrow", "DownArrow", "Return");
         Join();
         PhotonNetwork.LeaveSecondPlayer();
