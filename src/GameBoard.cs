@@ -151,14 +151,11 @@ public class GameBoard : MonoBehaviour
     public void StartPlayersTurn(int playerSlot, int seed)
     {
         PlayerSlotType pst = (PlayerSlotType)playerSlot;
-        PlayerSlot p = GetPlayer(pst);
-        p.SetAugmentations(new List<AugmentationType> { AugmentationType.None });
-
-        int seedCount = GamePiecesPerTurn;
+        PlayerSlot player = GetPlayer(pst);
+        player.SetAugmentations(new List<AugmentationType> { AugmentationType.None });
 
         ActivePlayerType = pst;
-        p.GamePieceQueue.GenerateQueue(seedCount, seed);
-        PlayerSlot player = GetPlayer(pst);
+        player.GamePieceQueue.GenerateQueue(GamePiecesPerTurn, seed);
 
         if (pst == PlayerSlotType.Player1)
         {
@@ -191,7 +188,7 @@ public class GameBoard : MonoBehaviour
             }
         }
 
-        HUD.GamePieceQueue.InitQueue(p.GamePieceQueue);
+        HUD.GamePieceQueue.InitQueue(player.GamePieceQueue);
 
         GameObservers.TurnChanged();
     }
@@ -220,8 +217,7 @@ public class GameBoard : MonoBehaviour
         }
         // If player does not exist, cancel the turn.
         // If the slot does not match the active player's slot, cancel the turn.
-        if (playerSlot.HasValue == false ||
-            (playerSlot.GetValueOrDefault() != ActivePlayerType || playerSlot.HasValue == false))
+        if (playerSlot.HasValue == false || playerSlot != ActivePlayerType)
         {
             return;
         }
@@ -719,11 +715,6 @@ public class GameBoard : MonoBehaviour
                     continue;
                 }
 
-                if (TileArray[i].Owner != player)
-                {
-                    continue;
-                }
-
                 if (TileArray[i].GamePiece == null)
                 {
                     continue;
@@ -1099,9 +1090,7 @@ public class GameBoard : MonoBehaviour
     private IEnumerator CR_GameOver(PlayerSlotType player, float duration)
     {
         GameStarted = false;
-        List<GameBoardTile> tiles = new List<GameBoardTile>();
-
-        tiles = GameBoard.Tiles.GetPlayerCharacters(player);
+        List<GameBoardTile> tiles = GameBoard.Tiles.GetPlayerCharacters(player);
 
         while (tiles.Count > 0)
         {
@@ -1169,15 +1158,13 @@ public class GameBoard : MonoBehaviour
                     // DefaultHealth 200 with HealthBonus 15 gives 200 * 0.15 + 200 = 230, so
                     // healAmount is 30.
                     int percent = augInfo.HealthBonus;
-                    int currentHealth = ActivePlayer.Health.DefaultHealth;
+                    int defaultHealth = ActivePlayer.Health.DefaultHealth;
                     //Increase health
-                    double temp1 = (double)percent;
-                    double temp2 = (double)currentHealth;
-                    double temp3 = (double)temp2 * (temp1 / 100.0);
-                    double finalTotal = temp3 + temp2;
+                    double bonusHealth = defaultHealth * (percent / 100.0);
+                    double finalTotal = bonusHealth + defaultHealth;
                     // Convert.ToInt32 rounds half to even, so a fractional bonus such as 12.5
                     // becomes 12 and 13.5 becomes 14.
-                    int healAmount = System.Convert.ToInt32(finalTotal) - currentHealth;
+                    int healAmount = System.Convert.ToInt32(finalTotal) - defaultHealth;
 
                     ActivePlayer.Health.Heal(healAmount, true);
 
@@ -1385,7 +1372,6 @@ public class GameBoard : MonoBehaviour
 
         ActivePlayerType = playerTurn;
         playerSlot.GamePieceQueue.GenerateQueue(GamePiecesFirstTurn, seed);
-        PlayerSlot actPlayer = GetPlayer(playerTurn);
 
         SetCursorVisibility(true);
         if (GameBoard.Multiplayer.State == NetworkState.Connected)
@@ -1393,11 +1379,11 @@ public class GameBoard : MonoBehaviour
             // Tile 24 is the starting cursor tile for Player1 and tile 25 for Player2. On the
             // 10-column grid these are columns 4 and 5 of row 2, the tiles either side of the
             // centre line.
-            photonView.RPC("RPC_SetActiveTile", PhotonTargets.All, new object[] { (actPlayer.Slot == PlayerSlotType.Player1) ? 24 : 25 });
+            photonView.RPC("RPC_SetActiveTile", PhotonTargets.All, new object[] { (playerSlot.Slot == PlayerSlotType.Player1) ? 24 : 25 });
         }
         else
         {
-            SetActiveTile(GameBoard.Tiles.GetTile((actPlayer.Slot == PlayerSlotType.Player1) ? 24 : 25));
+            SetActiveTile(GameBoard.Tiles.GetTile((playerSlot.Slot == PlayerSlotType.Player1) ? 24 : 25));
         }
 
         if (playerTurn == PlayerSlotType.Player1)
@@ -1414,9 +1400,9 @@ public class GameBoard : MonoBehaviour
         HUD.PlayTurnChanged(playerTurn);
         HUD.GamePieceQueue.InitQueue(playerSlot.GamePieceQueue);
 
-        if (actPlayer.Controller == InputType.Computer)
+        if (playerSlot.Controller == InputType.Computer)
         {
-            StartCoroutine(actPlayer.ArtificialIntelligence.RunAsync());
+            StartCoroutine(playerSlot.ArtificialIntelligence.RunAsync());
         }
 
         InputAllowed = true;
