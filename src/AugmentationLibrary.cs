@@ -32,24 +32,24 @@ public class AugmentationLibrary
     {
         ForceInit();
 
-        AugmentationInfo f = None;
+        AugmentationInfo info = None;
         switch (type)
         {
-            case AugmentationType.Attack_1: f = Attack2; break;
-            case AugmentationType.Attack_2: f = Attack3; break;
-            case AugmentationType.Attack_3: f = Attack4; break;
-            case AugmentationType.Attack_4: f = Attack4; break;
-            case AugmentationType.Defense_1: f = Defense2; break;
-            case AugmentationType.Defense_2: f = Defense3; break;
-            case AugmentationType.Defense_3: f = Defense4; break;
-            case AugmentationType.Defense_4: f = Defense4; break;
-            case AugmentationType.Health_1: f = Health2; break;
-            case AugmentationType.Health_2: f = Health3; break;
-            case AugmentationType.Health_3: f = Health4; break;
-            case AugmentationType.Health_4: f = Health4; break;
+            case AugmentationType.Attack_1: info = Attack2; break;
+            case AugmentationType.Attack_2: info = Attack3; break;
+            case AugmentationType.Attack_3: info = Attack4; break;
+            case AugmentationType.Attack_4: info = Attack4; break;
+            case AugmentationType.Defense_1: info = Defense2; break;
+            case AugmentationType.Defense_2: info = Defense3; break;
+            case AugmentationType.Defense_3: info = Defense4; break;
+            case AugmentationType.Defense_4: info = Defense4; break;
+            case AugmentationType.Health_1: info = Health2; break;
+            case AugmentationType.Health_2: info = Health3; break;
+            case AugmentationType.Health_3: info = Health4; break;
+            case AugmentationType.Health_4: info = Health4; break;
         }
 
-        return f;
+        return info;
     }
 
     /// <summary>
@@ -60,24 +60,24 @@ public class AugmentationLibrary
     {
         ForceInit();
 
-        AugmentationInfo f = None;
+        AugmentationInfo info = None;
         switch (type)
         {
-            case AugmentationType.Attack_1: f = None; break;
-            case AugmentationType.Attack_2: f = Attack1; break;
-            case AugmentationType.Attack_3: f = Attack2; break;
-            case AugmentationType.Attack_4: f = Attack3; break;
-            case AugmentationType.Defense_1: f = None; break;
-            case AugmentationType.Defense_2: f = Defense1; break;
-            case AugmentationType.Defense_3: f = Defense2; break;
-            case AugmentationType.Defense_4: f = Defense3; break;
-            case AugmentationType.Health_1: f = None; break;
-            case AugmentationType.Health_2: f = Health1; break;
-            case AugmentationType.Health_3: f = Health2; break;
-            case AugmentationType.Health_4: f = Health3; break;
+            case AugmentationType.Attack_1: info = None; break;
+            case AugmentationType.Attack_2: info = Attack1; break;
+            case AugmentationType.Attack_3: info = Attack2; break;
+            case AugmentationType.Attack_4: info = Attack3; break;
+            case AugmentationType.Defense_1: info = None; break;
+            case AugmentationType.Defense_2: info = Defense1; break;
+            case AugmentationType.Defense_3: info = Defense2; break;
+            case AugmentationType.Defense_4: info = Defense3; break;
+            case AugmentationType.Health_1: info = None; break;
+            case AugmentationType.Health_2: info = Health1; break;
+            case AugmentationType.Health_3: info = Health2; break;
+            case AugmentationType.Health_4: info = Health3; break;
         }
 
-        return f;
+        return info;
     }
 
     public static AugmentationInfo GetAugmentation(AugmentationType type)
@@ -85,28 +85,28 @@ public class AugmentationLibrary
         // Builds every record on the first call, so each later call returns the same instances.
         ForceInit();
 
-        AugmentationInfo f = None;
+        AugmentationInfo info = None;
         switch (type)
         {
-            case AugmentationType.Attack_1: f = Attack1; break;
-            case AugmentationType.Attack_2: f = Attack2; break;
-            case AugmentationType.Attack_3: f = Attack3; break;
-            case AugmentationType.Attack_4: f = Attack4; break;
-            case AugmentationType.Defense_1: f = Defense1; break;
-            case AugmentationType.Defense_2: f = Defense2; break;
-            case AugmentationType.Defense_3: f = Defense3; break;
-            case AugmentationType.Defense_4: f = Defense4; break;
-            case AugmentationType.Health_1: f = Health1; break;
-            case AugmentationType.Health_2: f = Health2; break;
-            case AugmentationType.Health_3: f = Health3; break;
-            case AugmentationType.Health_4: f = Health4; break;
-            case AugmentationType.Misc_SapAcorns: f = MiscSapAcorns; break;
-            case AugmentationType.Misc_BaseDamage: f = MiscBaseDamage; break;
-            case AugmentationType.Misc_FlipPieces: f = MiscFlipPieces; break;
-            case AugmentationType.Misc_StealPiece: f = MiscStealPiece; break;
+            case AugmentationType.Attack_1: info = Attack1; break;
+            case AugmentationType.Attack_2: info = Attack2; break;
+            case AugmentationType.Attack_3: info = Attack3; break;
+            case AugmentationType.Attack_4: info = Attack4; break;
+            case AugmentationType.Defense_1: info = Defense1; break;
+            case AugmentationType.Defense_2: info = Defense2; break;
+            case AugmentationType.Defense_3: info = Defense3; break;
+            case AugmentationType.Defense_4: info = Defense4; break;
+            case AugmentationType.Health_1: info = Health1; break;
+            case AugmentationType.Health_2: info = Health2; break;
+            case AugmentationType.Health_3: info = Health3; break;
+            case AugmentationType.Health_4: info = Health4; break;
+            case AugmentationType.Misc_SapAcorns: info = MiscSapAcorns; break;
+            case AugmentationType.Misc_BaseDamage: info = MiscBaseDamage; break;
+            case AugmentationType.Misc_FlipPieces: info = MiscFlipPieces; break;
+            case AugmentationType.Misc_StealPiece: info = MiscStealPiece; break;
         }
 
-        return f;
+        return info;
     }
 
     public static AugmentationInfo[] GetAugmentationInfos(AugmentationCategory category)
