@@ -106,28 +106,28 @@ public class Bastille : MonoBehaviour, IGameObserver {
         }
     }
 
-    void Health_HealthChanged(ref int amount)
+    void Health_HealthChanged(ref int newHealthPoints)
     {
 
         // Each branch also checks the current state, so a health change within the same band
         // restarts no animation or particles.
-        if (amount >= Threshold1
+        if (newHealthPoints >= Threshold1
             && _state != DamageState.NoDamage)
             DamageStateChanged_NoDamage();
 
-        else if (amount >= Threshold2 && amount < Threshold1
+        else if (newHealthPoints >= Threshold2 && newHealthPoints < Threshold1
             && _state != DamageState.Smoking)
             DamageStateChanged_Smoking();
 
-        else if (amount >= Threshold3 && amount < Threshold2
+        else if (newHealthPoints >= Threshold3 && newHealthPoints < Threshold2
             && _state != DamageState.FallingApart)
             DamageStateChanged_FallingApart();
 
-        else if (amount < Threshold3 && amount > 0
+        else if (newHealthPoints < Threshold3 && newHealthPoints > 0
             && _state != DamageState.OnFire)
             DamageStateChanged_OnFire();
 
-        else if (amount <= 0
+        else if (newHealthPoints <= 0
             && _state != DamageState.Destroyed)
             DamageStateChanged_Destroyed();
     }

@@ -92,9 +92,9 @@ public class GamePieceQueueGui : MonoBehaviour {
 	}
 	
 	//Creates And Positions A Card
-	void CreateCard(PrefabCache<CardCache> cc, int pos) {
+	void CreateCard(PrefabCache<CardCache> cardCache, int pos) {
 		Vector3 vector = GetCardVector(pos);
-		CardCache cache = cc.GetItem();
+		CardCache cache = cardCache.GetItem();
 
 		UISprite sp = cache.GetComponent<UISprite>();
 		if(sp) {
@@ -179,7 +179,7 @@ public class GamePieceQueueGui : MonoBehaviour {
 		if(!_animatingPiece) {
 			_animatingPiece = true;
 			float t = 0f;
-			float rotationDelta = 0f;
+			float pitch = 0f;
 			float startScale = activeObject.transform.localScale.x;
 			float scale = 0f;
 			while(t < 1f) {
@@ -188,9 +188,9 @@ public class GamePieceQueueGui : MonoBehaviour {
 				
 				// Tilts the card from its own angle toward 90 minus the camera pitch, so it turns
 				// to face the board while flying.
-				rotationDelta = Mathf.Lerp(startEuler.x, 90f - WorldCamera.transform.localEulerAngles.x, t);
+				pitch = Mathf.Lerp(startEuler.x, 90f - WorldCamera.transform.localEulerAngles.x, t);
 				scale = Mathf.Lerp(startScale, 1f, t);
-				activeObject.transform.localEulerAngles = new Vector3(rotationDelta, 0f, 0f);
+				activeObject.transform.localEulerAngles = new Vector3(pitch, 0f, 0f);
 				activeObject.transform.localScale = new Vector3(scale, scale);
 				
 				yield return new WaitForEndOfFrame();

@@ -47,7 +47,7 @@ public class InputManager : MonoBehaviour {
     }
 	
 	private bool joyStickConnected;
-	private int joySticksConnected;
+	private int joystickCount;
 	public GameObject ouyaGameObject;
 
 	private List<ButtonHandler> ButtonsPlayer1 = new List<ButtonHandler>();
@@ -63,11 +63,11 @@ public class InputManager : MonoBehaviour {
         ouyaScript.DEVELOPER_ID = OUYA_DEVELOPER_ID;
 		
 		string[] Joysticks = Input.GetJoystickNames();
-		joySticksConnected = Joysticks.Length;
+		joystickCount = Joysticks.Length;
 		
 		// Joysticks are counted only once, at Start, so a controller connected later is not picked
 		// up. When one is found, the cursor is hidden.
-		if (joySticksConnected > 0)
+		if (joystickCount > 0)
 		{
 			Debug.Log(string.Format("{0} joysticks found ", Joysticks.Length));
 			joyStickConnected = true;

@@ -31,7 +31,7 @@ public class ManualPhotonViewAllocator : MonoBehaviour
 
         // Copies made this way are removed through DestroyRpc, which also releases the manually
         // allocated view ID on each client.
-        OnClickDestroy instanceWorldTransitionPortalScript = instance.GetComponent<OnClickDestroy>();
-        instanceWorldTransitionPortalScript.DestroyByRpc = true;
+        OnClickDestroy onClickDestroy = instance.GetComponent<OnClickDestroy>();
+        onClickDestroy.DestroyByRpc = true;
     }
 }

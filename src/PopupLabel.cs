@@ -13,7 +13,7 @@ public class PopupLabel : MonoBehaviour, ICacheable {
 	Vector3 _startPosition;
 	Vector3 _endPosition;
 	float _startTime;
-	float _speed = .5f;
+	float _duration = .5f;
 
 	public void Init(Vector3 startPosition, Vector3 endPosition, string text) {
 		_startTime = Time.time;
@@ -29,8 +29,8 @@ public class PopupLabel : MonoBehaviour, ICacheable {
 		if(_isInitialized) {
 			// Lerp is clamped at t=1 in Unity, so a late frame leaves the label at its end
 			// position.
-			transform.position = Vector3.Lerp(_startPosition, _endPosition, (Time.time - _startTime) / _speed);
-			if(Time.time - _startTime >= _speed) {
+			transform.position = Vector3.Lerp(_startPosition, _endPosition, (Time.time - _startTime) / _duration);
+			if(Time.time - _startTime >= _duration) {
 				_cache.Retire(this);
 			}
 		}

@@ -27,9 +27,9 @@ public class UnitStatisticsLibrary : MonoBehaviour
         return UnitInformationCache.UnitStats.GetItem();
     }
 
-    public static void RetireItem(GamePieceStats piece)
+    public static void RetireItem(GamePieceStats stats)
     {
-        UnitInformationCache.UnitStats.Retire(piece);
+        UnitInformationCache.UnitStats.Retire(stats);
     }
 
     public static class UnitInformationCache
