@@ -54,7 +54,7 @@ public class Bastille : MonoBehaviour, IGameObserver {
 		DisableParticleSystems(SmokeParticleSystems);
 		DisableParticleSystems(FireParticleSystems);
         // Registered only once, in Start, so NewGame calls arrive only after this castle's Start.
-        GameBoard.GameObservers.Register(this as IGameObserver);
+        GameBoard.GameObservers.Register(this);
 	}
 
 	void OnDestroy () {

@@ -146,7 +146,7 @@ public class BulletMovement : MonoBehaviour
 
 	void MuzzleFlash(GameObject muzzleFlash, Vector3 startPosition)
 	{
-		muzzleFlash = Instantiate (muzzleFlash, startPosition, Quaternion.identity) as GameObject;
+		Instantiate (muzzleFlash, startPosition, Quaternion.identity);
 	}
 
 	IEnumerator WaitBeforeFire(float seconds, bool activateBomb)
