@@ -1509,7 +1509,7 @@ public class GameBoard : MonoBehaviour
     #endregion
 
 	#region MonoBehaviour Extension
-    // Initializes the GameBoard with pre-existing game tiles if any are placed on the map.
+    // Sets up the instance, the Tiles object, the menu music and the Photon connection.
     private void Start()
     {
         // The static Instance is set in Start, not Awake, so Instance is null if anything reads it

@@ -237,7 +237,7 @@ public class GameBoardTile : MonoBehaviour, IGameObserver
 		if (GamePiece) GamePiece.OnHoverEnter();
 
 		//only use neworkview if active player controller is not network input
-		//if the player is under network control, GameBoard::TakeTurn is called over rpc
+		//if the player is under network control, the other peer sends RPC_SetActiveTile
 		if (GameBoard.Multiplayer.State == NetworkState.Connected)
 		{
 			if (GameBoard.ActivePlayer.Controller != InputType.Network)

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A tile's look: lit while the cursor is on it, bright on the side whose turn it is.
+/// A tile's look: a highlight that goes off when the cursor leaves the tile or the turn changes,
+/// and bright on the side whose turn it is.
 /// </summary>
 public class GameBoardTileFX : MonoBehaviour
 {

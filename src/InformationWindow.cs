@@ -48,8 +48,8 @@ public class InformationWindow : MonoBehaviour {
 			trans.localPosition = new Vector3(locationDelta.x * percentage + startLocation.x,
 			                                  locationDelta.y * percentage + startLocation.y, 
 			                                  locationDelta.z * percentage + startLocation.z);
-			// Each slide lasts MainMenu.MoveSpeed seconds. The position is snapped to the end
-			// afterward, because the last step can overshoot.
+			// Each slide lasts MainMenu.MoveSpeed seconds. The last write in the loop falls short
+			// of the end, so the line after the loop lands the window on the pivot.
 			percentage += Time.deltaTime / MainMenu.MoveSpeed;
 			yield return new WaitForEndOfFrame();
 		}

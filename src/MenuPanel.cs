@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The part every menu panel shares, as in CreditsPanel: it slides on screen with focus and off
+/// The part every menu panel shares: it slides on screen with focus and off
 /// without it, and its buttons are walked with the arrows or the first controller's stick and
 /// clicked with Return or "O". "A" goes back.
 /// </summary>

@@ -6,7 +6,7 @@ public class MovableCube : MonoBehaviour,IControllableObject
 {
     float x;
     float y;
-    #region IUnityInputObject implementation
+    #region IControllableObject implementation
 
     public void OnAxisChange (string inputName, float value, InputType input)
     {

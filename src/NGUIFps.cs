@@ -1,4 +1,4 @@
-/* Shows the current frames per second on a GUIText object. */
+/* Shows the current frames per second on a UILabel. */
 using UnityEngine;
 
 [AddComponentMenu("HUD/Frames Per Second NGUI")]
